@@ -272,7 +272,7 @@ public class Level_Manager : MonoBehaviour {
             }
             admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_CENTER, 0, "C");
             // Completing level N sets the key LevelN, which Main_Menu uses to hide Locks[N-1], and
-            // adds N×1000 XPs; for example, level 5 adds 5000. Levels 9 and 10 both add 10000.
+            // adds N×1000 XPs; for example, level 5 adds 5000 and level 9 adds 9000.
             if (PlayerPrefs.GetString("Level") == "1")
             {
                 PlayerPrefs.SetInt("Level1", 1);
@@ -320,7 +320,7 @@ public class Level_Manager : MonoBehaviour {
             {
 
                 PlayerPrefs.SetInt("Level9", 1);
-                PlayerPrefs.SetInt("XPs", PlayerPrefs.GetInt("XPs") + 10000);
+                PlayerPrefs.SetInt("XPs", PlayerPrefs.GetInt("XPs") + 9000);
             }
             // Level 10 awards XPs but sets no unlock key.
             if (PlayerPrefs.GetString("Level") == "10")
