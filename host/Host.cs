@@ -35,7 +35,7 @@ public static partial class Host
         {
             Command(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException || e is ArgumentException)
         {
             Console.WriteLine("cannot read: " + line);
         }
