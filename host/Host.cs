@@ -97,8 +97,8 @@ public static partial class Host
     static void Click(string handler)
     {
         if (!buttons.TryGetValue(handler, out List<KeyValuePair<GameObject, Action>> list)) Console.WriteLine("no button " + handler + " here");
-        else if (!list.Any(b => b.Key.activeInHierarchy)) Console.WriteLine(handler + " is not shown");
-        else list.First(b => b.Key.activeInHierarchy).Value();
+        else if (list.FirstOrDefault(b => b.Key.activeInHierarchy).Value is Action click) click();
+        else Console.WriteLine(handler + " is not shown");
     }
 
     // Selects level button n and clicks it, unless its lock is up.

@@ -70,8 +70,7 @@ namespace UnityEngine
             foreach (Joint j in Live(typeof(Joint)).Cast<Joint>().Where(j => j.breakForce <= 0).ToArray())
             {
                 j.gameObject.SendMessage("OnJointBreak", j.breakForce);
-                j.destroyed = true;
-                j.gameObject.components.Remove(j);
+                Remove(j);
             }
             Behaviour[] running = Live(typeof(Behaviour)).Cast<Behaviour>().Where(b => b.enabled).ToArray();
             foreach (Behaviour b in running.Where(b => !b.started))
@@ -148,6 +147,12 @@ namespace UnityEngine
             kept.Remove(g);
         }
 
+        static void Remove(Component c)
+        {
+            c.destroyed = true;
+            c.gameObject.components.Remove(c);
+        }
+
         static void Sweep()
         {
             foreach (Object o in doomed.ToArray())
@@ -157,11 +162,7 @@ namespace UnityEngine
                     foreach (GameObject d in g.Tree().ToArray()) Kill(d);
                     g.transform.parent = null;
                 }
-                else
-                {
-                    o.destroyed = true;
-                    ((Component)o).gameObject.components.Remove((Component)o);
-                }
+                else Remove((Component)o);
             }
             doomed.Clear();
         }
