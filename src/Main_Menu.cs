@@ -139,9 +139,12 @@ public class Main_Menu : MonoBehaviour {
 
         MainPanel.SetActive(false);
         CarSelectionPanel.SetActive(true);
-        // Resets both choices to car 1 to match the cars shown below.
+        // Resets both choices to car 1 to match the cars shown below, and both pickers to move
+        // to car 2 next.
         PlayerPrefs.SetInt("Player", 1);
         PlayerPrefs.SetInt("Enemy", 1);
+        carno = 2;
+        Ecarno = 2;
         Pcars[0].SetActive(true);
         Pcars[1].SetActive(false);
         Pcars[2].SetActive(false);
@@ -290,18 +293,19 @@ public class Main_Menu : MonoBehaviour {
 
     }
     /// <summary>
-    /// The level button must still be selected after the 4 s wait, and its name must be "1" to
-    /// "10".
+    /// The level button must be selected when it is clicked, and its name must be "1" to "10".
     /// </summary>
     IEnumerator Loadlevels()
     {
+        // Read before the wait, as a click elsewhere during it clears the selection.
+        string level = EventSystem.current.currentSelectedGameObject.name;
         yield return new WaitForSeconds(4f);
 
         // LoadScene completes on the next frame, so Level is written before Level_Manager.Awake
         // reads it.
         SceneManager.LoadScene(1);
 
-        PlayerPrefs.SetString("Level", EventSystem.current.currentSelectedGameObject.name);
+        PlayerPrefs.SetString("Level", level);
     }
     public void LSB()
     {

@@ -35,7 +35,7 @@ public class PCB : MonoBehaviour {
         if (blast)
         {
             Playercar.position = new Vector3(Playercar.position.x, Playercar.position.y + 0.4f, Playercar.position.z);
-            Playercar.Rotate(new Vector3(Playercar.rotation.x, -450, Playercar.rotation.z+ 70));
+            Playercar.Rotate(new Vector3(Playercar.rotation.eulerAngles.x, -450, Playercar.rotation.eulerAngles.z+ 70));
             if (D1 != null && D2 != null)
             {
                 // Only once non-kinematic do these bodies respond to physics.
@@ -44,7 +44,7 @@ public class PCB : MonoBehaviour {
             }
 
             EnemyCar.position = new Vector3(EnemyCar.position.x, EnemyCar.position.y + 0.4f, EnemyCar.position.z);
-            EnemyCar.Rotate(new Vector3(EnemyCar.rotation.x, 450, EnemyCar.rotation.z - 70));
+            EnemyCar.Rotate(new Vector3(EnemyCar.rotation.eulerAngles.x, 450, EnemyCar.rotation.eulerAngles.z - 70));
             for (int i = 0; i < Parts.Length; i++)
             {
                 // Detach first so the pieces outlive the Destroy at the end.
@@ -55,7 +55,7 @@ public class PCB : MonoBehaviour {
                 Parts[i].gameObject.AddComponent<BoxCollider>();
                 // Every piece starts 3 units above this object.
                 Parts[i].gameObject.GetComponent<Transform>().position = new Vector3(transform.position.x, transform.position.y + 3, transform.position.z);
-                Parts[i].gameObject.GetComponent<Transform>().Rotate(new Vector3(transform.rotation.x, transform.rotation.y + Random.Range(90, 360), transform.rotation.z));
+                Parts[i].gameObject.GetComponent<Transform>().Rotate(new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y + Random.Range(90, 360), transform.rotation.eulerAngles.z));
             }
            
             blast = false;

@@ -130,6 +130,8 @@ public class JobTests
         Do("CSNext");
         Do("Levels 3");
         Shown(Menu.loadingFinal);
+        // A click on empty space during the wait clears the selection.
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
         Do("wait 3.5");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Do("wait 1");
