@@ -5,12 +5,12 @@ public class Camerangles : MonoBehaviour {
     private Camera cam;
     public bool temp;
     private Transform player;
-    bool temp2;
+    bool armed;
     // Use this for initialization
     void Start () {
         cam=GetComponentInChildren<Camera>();
         cam.enabled = false;
-        temp2 = true;
+        armed = true;
        
 	}
 	
@@ -27,7 +27,7 @@ public class Camerangles : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter (Collider other)
     {
-        if (temp2)
+        if (armed)
         {
             if (other.tag == "Player")
             {
@@ -36,7 +36,7 @@ public class Camerangles : MonoBehaviour {
                 temp = true;
                 cam.enabled = true;
                 StartCoroutine(Action());
-                temp2 = false;
+                armed = false;
             }
         }
     }

@@ -4,11 +4,11 @@ public class Level_Complete : MonoBehaviour {
 
 
     Level_Manager Manager;
-    bool temp;
+    bool armed;
 	// Use this for initialization
 	void Start () {
         Manager = FindObjectOfType<Level_Manager>();
-        temp = true;
+        armed = true;
 	}
 	
 	// Update is called once per frame
@@ -20,12 +20,12 @@ public class Level_Complete : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        if (temp)
+        if (armed)
         {
             if (other.tag == "Player")
             {
                 StartCoroutine(Manager.Complete());
-                temp = false;
+                armed = false;
             }
         }
     }

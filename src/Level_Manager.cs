@@ -11,13 +11,13 @@ public class Level_Manager : MonoBehaviour {
     Rigidbody player;
     Rigidbody Opponent;
     public static bool Fail;
-    bool temp;
+    bool canFail;
     public GameObject[] Levels;
     public GameObject[] Pcars;
     public GameObject[] Ecars;
-    bool temp2;
-    bool failbool;
-    bool combool;
+    bool brakeOpponent;
+    bool failAd;
+    bool completeAd;
     public static bool Rate;
     public UnityEngine.UI.Text Startimage;
     void Awake()
@@ -26,8 +26,8 @@ public class Level_Manager : MonoBehaviour {
         admob.Admob.Instance().removeBanner("FL");
         admob.Admob.Instance().removeBanner("CS");
 
-        failbool = true;
-        combool = true;
+        failAd = true;
+        completeAd = true;
         // Level holds the name of the selected menu button; only "1" to "10" activate a level, and
         // any other value leaves every level inactive.
         if (PlayerPrefs.GetString("Level") == "1")
@@ -156,7 +156,7 @@ public class Level_Manager : MonoBehaviour {
     {
         // Fail is static and outlives a scene reload, so it is cleared on every start.
         Fail = false;
-        temp = true;
+        canFail = true;
         Camrotate = FindObjectOfType<RG_RotateAround>();
         Camrotate.enabled = false;
         // Relies on Awake having activated exactly one player car and one opponent.
@@ -178,16 +178,16 @@ public class Level_Manager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // temp starts Failed only once; Complete also clears it, so a link that breaks after the
-        // finish cannot fail the race.
-        if (Fail == true && temp == true)
+        // canFail lets Failed start only once; Complete also clears it, so a link that breaks
+        // after the finish cannot fail the race.
+        if (Fail == true && canFail == true)
         {
             StartCoroutine(Failed());
-            temp = false;
+            canFail = false;
         }
 
-        // Keeps the opponent braking while Complete holds temp2 set.
-        if (temp2 == true)
+        // Keeps the opponent braking while Complete holds brakeOpponent set.
+        if (brakeOpponent == true)
         {
             Opponent.GetComponent<RCC_CarControllerV3>().brakeInput = 1;
         }
@@ -232,13 +232,13 @@ public class Level_Manager : MonoBehaviour {
     {
         if (!Fail)
         {
-            temp=false;
+            canFail=false;
             // Sound 1 mutes all audio through Music; Resume, Restart and Home set it back to 0
             // only when the menu toggle was not muted.
             PlayerPrefs.SetInt("Sound", 1);
             Panels[0].SetActive(false);
             Camrotate.enabled = true;
-            temp2=true;
+            brakeOpponent=true;
             yield return new WaitForSeconds(1);
             Destroy(Opponent.GetComponent<RCC_AICarController>());
             RCC_Customization.SetCustomizationMode(player.GetComponent<RCC_CarControllerV3>(), true);
@@ -247,12 +247,12 @@ public class Level_Manager : MonoBehaviour {
 
 
             yield return new WaitForSeconds(3);
-            temp2=false;
+            brakeOpponent=false;
             yield return new WaitForSeconds(4);
             Panels[2].SetActive(true);
-            // combool allows one ad per scene load, and Ads set to 1 turns these ads off. Unity
-            // Ads is tried first, then Heyzap, then StartApp.
-            if (combool && PlayerPrefs.GetInt("Ads") != 1)
+            // completeAd allows one ad per scene load, and Ads set to 1 turns these ads off.
+            // Unity Ads is tried first, then Heyzap, then StartApp.
+            if (completeAd && PlayerPrefs.GetInt("Ads") != 1)
             {
                 if (Advertisement.IsReady())
                 {
@@ -268,7 +268,7 @@ public class Level_Manager : MonoBehaviour {
                     StartAppWrapper.showAd();
                     StartAppWrapper.loadAd();
                 }
-                combool = false;
+                completeAd = false;
             }
             admob.Admob.Instance().showBannerRelative(admob.AdSize.Banner, admob.AdPosition.TOP_CENTER, 0, "C");
             // Completing level N sets the key LevelN, which Main_Menu uses to hide Locks[N-1], and
@@ -343,7 +343,7 @@ public class Level_Manager : MonoBehaviour {
         yield return new WaitForSeconds(3);
         Panels[3].SetActive(true);
         // Same once-per-load rule as Complete, but Heyzap is tried before Unity Ads.
-        if (failbool && PlayerPrefs.GetInt("Ads") != 1)
+        if (failAd && PlayerPrefs.GetInt("Ads") != 1)
         {
             if (HZInterstitialAd.IsAvailable())
             {
@@ -359,7 +359,7 @@ public class Level_Manager : MonoBehaviour {
                 StartAppWrapper.showAd();
                 StartAppWrapper.loadAd();
             }
-            failbool = false;
+            failAd = false;
         }
 
         // Shown under label "F"; the C, P and F banners are always removed together on leaving.

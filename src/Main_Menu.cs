@@ -22,7 +22,7 @@ public class Main_Menu : MonoBehaviour {
     public AudioSource b1;
     public AudioSource b2;
     public AudioSource w1;
-    bool l;
+    bool loading;
     public UnityEngine.UI.Text Money;
     public bool s;
     public GameObject S_on;
@@ -41,7 +41,7 @@ public class Main_Menu : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        l = true;
+        loading = true;
         // Play shows car 1 and stores 1, so the next press moves to car 2; both pickers cycle 1,
         // 2, 3, 4, 1.
         carno = 2;
@@ -99,13 +99,13 @@ public class Main_Menu : MonoBehaviour {
     void Update () {
         LT -= Time.deltaTime;
 
-        // l makes the panel swap happen only once.
-        if (LT < 0 && l)
+        // loading makes the panel swap happen only once.
+        if (LT < 0 && loading)
         {
             LoadingStart.SetActive(false);
             MainPanel.SetActive(true);
            
-            l = false;
+            loading = false;
         }
 
         // Read every frame, so any PlayerPrefs write to XPs shows at once.

@@ -6,12 +6,12 @@ public class OnJointBreaks : MonoBehaviour
     /// <summary>
     /// Static, so the first break among all links fails the race; each Start resets it.
     /// </summary>
-    private static bool temp;
+    private static bool armed;
     public GameObject Sparks;
     // Use this for initialization
     void Start()
     {
-        temp = true;
+        armed = true;
     }
 
     // Update is called once per frame
@@ -22,12 +22,12 @@ public class OnJointBreaks : MonoBehaviour
     void OnJointBreak(float breakForce)
     {
 
-        if(temp)
+        if(armed)
         {
             PCB.blast = true;
             ECB.Eblast = true;
             Level_Manager.Fail = true;
-            temp = false;
+            armed = false;
         }
     }
     void OnCollisionEnter(Collision col)

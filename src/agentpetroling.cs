@@ -28,9 +28,9 @@ public class agentpetroling : MonoBehaviour
 
     void Update()
     {
-       foreach(GameObject G1 in Wheels)
+       foreach(GameObject wheel in Wheels)
         {
-            G1.GetComponent<Transform>().Rotate(Vector3.right * agent.speed);
+            wheel.GetComponent<Transform>().Rotate(Vector3.right * agent.speed);
         }
         // Skip while the path is pending, since remainingDistance is not yet valid then.
         if (!agent.pathPending && agent.remainingDistance < 0.5f)
