@@ -27,7 +27,6 @@ public class PCB : MonoBehaviour {
         EndChain = GameObject.FindGameObjectWithTag("End");
         // Reset on start because a static value survives scene reloads.
         blast = false;
-        HingeJoint hj = FindObjectOfType<HingeJoint>();
     }
 	
 	// Update is called once per frame

@@ -22,7 +22,7 @@ public class PowerClutch : MonoBehaviour
 		
 		this.COM.position = this.Startpos.position;
 		// Integer Range excludes 16, so the wait is a whole 12, 13, 14 or 15 seconds.
-		yield return new WaitForSeconds((float)UnityEngine.Random.Range(12,16));
+		yield return new WaitForSeconds(UnityEngine.Random.Range(12,16));
 		this.COM.position = this.FinalCOM.position;
 
 	}
